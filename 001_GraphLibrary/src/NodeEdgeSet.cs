@@ -1,0 +1,29 @@
+namespace GraphLibrary
+{
+    /// <summary>
+    /// Per-node edge list; an out-list is keyed by Target, an in-list by Source.
+    /// </summary>
+    public class NodeEdgeSet : EdgeSet
+    {
+        private bool _bOutList;
+        internal NodeEdgeSet(Graph g, bool bOutList) : base(g) { _bOutList = bOutList; }
+
+        /// <summary>
+        /// Linear scan by reference; returns the first match or null when the node is not adjacent.
+        /// </summary>
+        public Edge this[Node t]
+        {
+            get
+            {
+                for (int i = 0; i < _edges.Count; i++)
+                {
+                    if (_bOutList && (object)_edges[i].Target == (object)t)
+                        return _edges[i];
+                    if (_bOutList == false && (object)_edges[i].Source == (object)t)
+                        return _edges[i];
+                }
+                return null;
+            }
+        }
+    }
+}
