@@ -59,6 +59,7 @@ namespace GraphLibrary
             Edge e = new Edge(source, target, System.Drawing.Color.Black, null, 0, string.Empty, _theGraph._bDirected, _theGraph);
             // An undirected edge is stored once here but twice on the nodes: the edge itself plus
             // a reversed twin, so lookups work from both ends.
+            isEnumerating = false;
             _edges.Add(e);
             source.AddOutEdge(e);
             target.AddInEdge(e);
@@ -77,6 +78,7 @@ namespace GraphLibrary
 
         public void Remove(Edge e)
         {
+            isEnumerating = false;
             _edges.Remove(e);
             e.Source.DeleteEdge(e);
             e.Target.DeleteEdge(e);

@@ -271,6 +271,15 @@ namespace GraphLibrary
 			SaveToImage(strPath,false);
 		}
 
+		/// <summary>
+		/// Diese Methode speichert den angezeigten Graphen in eine WMF-Datei.
+		/// </summary>
+		/// <param name="strPath">Dateiname</param>
+		public void SaveToWMF(string strPath)
+		{
+			SaveToImage(strPath,true);
+		}
+
 		#endregion
 	
 		#region SAVING IMAGES (PRIVATE)
@@ -669,7 +678,7 @@ namespace GraphLibrary
 					// Stores node minus cursor so the node keeps the same offset from the cursor
 					// while it is dragged.
 					_offset = diff;
-					_selectedPosition = new Vector2D(n.Position);
+					_selectedPosition = new Vector2D(n.Position)+new Vector2D(_base);
 					break;
 				}
 			}

@@ -116,6 +116,7 @@ namespace GraphLibrary
                     // an undirected twin sits in both nodes' lists just like the original.
                     Node m = _theEdges._edges[i].Target;
                     m.DeleteEdge(_theEdges._edges[i]);
+                    _theEdges.isEnumerating = false;
                     _theEdges._edges.RemoveAt(i);
                 }
                 else
@@ -123,6 +124,7 @@ namespace GraphLibrary
                     {
                         Node m = _theEdges._edges[i].Source;
                         m.DeleteEdge(_theEdges._edges[i]);
+                        _theEdges.isEnumerating = false;
                         _theEdges._edges.RemoveAt(i);
                     }
             }

@@ -52,8 +52,11 @@ namespace GraphAlgorithms
                 // An edge whose target was reached after the edge went into the heap no longer
                 // leads to a new node, so it is dropped here; each loop step then adds exactly one
                 // new node to the tree.
-                while (edgeHeap.Minimum.Target.Value.Equals(true))
+                while (edgeHeap.Count > 0 && edgeHeap.Minimum.Target.Value.Equals(true))
                     edgeHeap.RemoveMin();
+                // no more reachable nodes
+                if (edgeHeap.Count == 0)
+                    break;
                 // The heap holds at most g.Edges.Count entries because an edge is inserted only
                 // while its Value is false and is set to true on insertion, so no edge enters
                 // twice.
@@ -87,6 +90,8 @@ namespace GraphAlgorithms
 
             // Get array of edges in graph.
             Edge[] edges = g.Edges.ToArray();
+            // sort the edges by weight
+            Array.Sort(edges, CompareEdge);
             // For each edge in array, do the following:
             foreach (Edge e in edges)
                 // if source == target continue
@@ -289,7 +294,33 @@ namespace GraphAlgorithms
         /// <returns></returns>
         public static List<Node> ShortestCircle(Graph g, Node source)
         {
-            throw new Exception("Fehler: So funktioniert das nicht!");
+            // clear values
+            foreach (Node n in g.Nodes)
+                n.Value = null;
+            // breadth-first from source, 'Value' holds the predecessor
+            Queue<Node> qu = new Queue<Node>();
+            qu.Enqueue(source);
+            while (qu.Count > 0)
+            {
+                Node k = qu.Dequeue();
+                foreach (Edge e in k.OutEdges)
+                {
+                    Node n = e.Target;
+                    // the first edge back to source closes the shortest circle
+                    if (n == source)
+                    {
+                        source.Value = k;
+                        return BuildCircle(source);
+                    }
+                    if (n.Value == null)
+                    {
+                        n.Value = k;
+                        qu.Enqueue(n);
+                    }
+                }
+            }
+            // no circle through source
+            return null;
         }
 
        
@@ -584,8 +615,39 @@ namespace GraphAlgorithms
                 return false;
 
             foreach (int nColor in remainingColors)
+            {
                 n.Value = nColor;
+                // go on to the next uncolored node, done when there is none
+                Node next = NextUncolored(n);
+                if (next == null || Coloring(next, nColors))
+                    return true;
+            }
+            // take the color back
+            n.Value = null;
             return false;
+        }
+        /// <summary>
+        /// Helper function for Schwerpunkt 3.3.1
+        /// Searches the colored nodes reachable from n for an uncolored target.
+        /// </summary>
+        /// <param name="n">node</param>
+        /// <returns>uncolored node or null</returns>
+        static Node NextUncolored(Node n)
+        {
+            List<Node> visited = new List<Node>();
+            Stack<Node> stack = new Stack<Node>();
+            visited.Add(n);
+            stack.Push(n);
+            while (stack.Count > 0)
+                foreach (Edge e in stack.Pop().OutEdges)
+                    if (e.Target.Value == null)
+                        return e.Target;
+                    else if (!visited.Contains(e.Target))
+                    {
+                        visited.Add(e.Target);
+                        stack.Push(e.Target);
+                    }
+            return null;
         }
         /// <summary>
         /// Schwerpunkt 3.3.1
@@ -938,10 +1000,14 @@ namespace GraphAlgorithms
         private static List<Node> BuildCircle(Node start)
         {
             List<Node> circle = new List<Node>();
-            // Follows predecessor links stored in Value, collecting nodes in reverse, until it
-            // reaches the node whose predecessor is start.
-            for (Node n = start; n.Value != (object)start; n = (Node)n.Value)
+            // Follows predecessor links stored in Value, collecting nodes in reverse, up to and
+            // including the node whose predecessor is start.
+            Node n = start;
+            do
+            {
                 circle.Insert(0, n);
+                n = (Node)n.Value;
+            } while (n != start);
             return circle;
         }
 
@@ -1113,6 +1179,9 @@ namespace GraphAlgorithms
             {
                 // remove minimum from heap
                 Node n = nodeHeap.RemoveMin();
+                // the remaining nodes cannot be reached from the source
+                if (float.IsPositiveInfinity(n.Weight))
+                    break;
                 // for all nodes adjacent from node
                 foreach (Edge e in n.OutEdges)
                 {
