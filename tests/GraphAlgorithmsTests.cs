@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using System.Threading.Tasks;
 using GraphLibrary;
 using Xunit;
 using Algo = GraphAlgorithms.GraphAlgorithms;
@@ -89,6 +90,10 @@ namespace GraphTests
             Assert.Equal(new[] { Color.Red, Color.Green, Color.Red, Color.Green }, square.Nodes.ToArray().Select(n => n.Color));
 
             Assert.False(Algo.TwoColoring(Make(false, "a-b b-c c-a")));
+            // two components, the second not reachable from the first node
+            Graph two = Make(false, "a-b c-d");
+            Assert.True(Algo.TwoColoring(two));
+            Assert.Equal(new[] { Color.Red, Color.Green, Color.Red, Color.Green }, two.Nodes.ToArray().Select(n => n.Color));
         }
 
         [Fact]
@@ -115,6 +120,8 @@ namespace GraphTests
         [Theory]
         [InlineData("a-b b-c c-d d-a", 2)]
         [InlineData("a-b b-c c-d d-e e-a", 3)]
+        [InlineData("a-b b-c c-a", 3)]
+        [InlineData("a-b c-d", 2)]
         public void Coloring(string edges, int colors)
         {
             Graph g = Make(false, edges);
@@ -128,12 +135,6 @@ namespace GraphTests
                 Assert.NotEqual(e.Source.Value, e.Target.Value);
         }
 
-        [Fact]
-        public void ColoringOfTriangleEndsTheLoop()
-        {
-            Assert.Equal(3, Algo.Coloring(Make(false, "a-b b-c c-a")));
-        }
-
         static void AssertEulerPath(Graph g, List<Edge> path, Node start)
         {
             Assert.Equal(g.Edges.Count, path.Count);
@@ -144,7 +145,7 @@ namespace GraphTests
         }
 
         [Fact]
-        public void EulerPath()
+        public async Task EulerPath()
         {
             // two triangles through a: a cycle from a
             Graph cycle = Make(false, "a-b b-c c-a a-d d-e e-a");
@@ -166,6 +167,11 @@ namespace GraphTests
             Assert.Null(Algo.EulerPath(open, Find(open, "a")));
             Graph star = Make(false, "a-b a-c a-d");
             Assert.Null(Algo.EulerPath(star, Find(star, "b")));
+            // even degrees everywhere, but two disjoint circles: no Euler cycle, and no endless loop
+            Graph circles = Make(false, "a-b b-c c-a d-e e-f f-d");
+            Task<List<Edge>> search = Task.Run(() => Algo.EulerPath(circles, Find(circles, "a")));
+            Assert.Same(search, await Task.WhenAny(search, Task.Delay(10000)));
+            Assert.Null(await search);
         }
 
         static void ClearValues(Graph g)

@@ -132,9 +132,13 @@ namespace GraphLibrary
 			try
 			{
 				// Fresh sets replace the current contents, so loading does not merge with nodes
-				// and edges already present.
+				// and edges already present; the comparisons set on the graph stay.
+				GlobalEdgeSet.CompareEdgesDelegate edgeComparer = _theEdges._edgeComparer;
+				NodeSet.CompareNodesDelegate nodeComparer = _theNodes._nodeComparer;
 				_theEdges = new GlobalEdgeSet(this);
 				_theNodes = new NodeSet(this,_theEdges);
+				_theEdges._edgeComparer = edgeComparer;
+				_theNodes._nodeComparer = nodeComparer;
 				
 				XmlNode node = doc.DocumentElement;
 

@@ -340,6 +340,9 @@ namespace GraphLibrary
 					new Rectangle(0,0,b.Width,b.Height));
 
 				b.Save(strPath,ImageFormat.Bmp);
+
+				metaGraphics.Dispose();
+				b.Dispose();
 			}
 		}
 
@@ -366,7 +369,7 @@ namespace GraphLibrary
 
 			if(_g==null)
 			{
-				g.FillRectangle(new SolidBrush(SystemColors.Control),clientRect);
+				g.FillRectangle(SystemBrushes.Control,clientRect);
 
 				StringFormat format = new StringFormat();
 				format.Alignment = StringAlignment.Center;
@@ -374,6 +377,7 @@ namespace GraphLibrary
 				g.DrawString("No graph defined.",Font,
 					Brushes.Black,clientRect,format);
 				g.DrawEllipse(Pens.Red,0,0,clientRect.Width-1,clientRect.Height-1);
+				format.Dispose();
 
 				return;
 			}
@@ -389,6 +393,7 @@ namespace GraphLibrary
 			// near the origin; the two strokes form a V opening back along the line.
 			arrow.AddLine(new Point(0,-1),new Point(3,-8));
 			arrow.AddLine(new Point(0,-1),new Point(-3,-8));
+			CustomLineCap arrowCap = new CustomLineCap(null,arrow);
 
 			// WeigeFormate
 
@@ -409,13 +414,17 @@ namespace GraphLibrary
 
 				// Zeichne Kreis
 
-				g.FillEllipse(new SolidBrush(n.Color),
+				SolidBrush nodeBrush = new SolidBrush(n.Color);
+				g.FillEllipse(nodeBrush,
 					nodePosition.X-_radius,nodePosition.Y-_radius,
 					_radius*2,_radius*2);
+				nodeBrush.Dispose();
 
-				g.DrawEllipse(new Pen(Color.Black,3),
+				Pen nodePen = new Pen(Color.Black,3);
+				g.DrawEllipse(nodePen,
 					nodePosition.X-_radius,nodePosition.Y-_radius,
 					_radius*2,_radius*2);
+				nodePen.Dispose();
 
 				// Zeichne Gewicht
 
@@ -507,7 +516,7 @@ namespace GraphLibrary
 					if(_g.Directed) 
 					{
 						p.EndCap = LineCap.ArrowAnchor;
-						p.CustomEndCap = new CustomLineCap(null,arrow);
+						p.CustomEndCap = arrowCap;
 					}
 
 					// In welchem Bereich soll das Gewicht eingezeichnet werden?
@@ -593,6 +602,9 @@ namespace GraphLibrary
 			}
 
 			weightFont.Dispose();
+			weightFormat.Dispose();
+			arrowCap.Dispose();
+			arrow.Dispose();
 		}
 
 		#endregion

@@ -340,8 +340,7 @@ namespace GraphAlgorithms
             // false.
             try
             {
-                // Only nodes reachable from the first node receive a colour; any other node keeps
-                // a null Value and the cast below throws, which the catch also reports as false.
+                // Every component receives colours, starting from its first node.
                 TwoColoringIterative(g);
                 int nRed = 0;
                 int nGreen = 0;
@@ -577,8 +576,8 @@ namespace GraphAlgorithms
         /// <returns>colors</returns>
         public static int Coloring(Graph g)
         {
-            // start with 1
-            for (int i = 1; i < g.Nodes.Count; i++)
+            // start with 1, as many colors as nodes always do
+            for (int i = 1; i <= g.Nodes.Count; i++)
             {
                 if (Coloring(g, i))
                     return i;
@@ -667,6 +666,10 @@ namespace GraphAlgorithms
             // assign value of first node (= color)
             if (!Coloring(g.Nodes[0], nColors))
                 return false;
+            // nodes of other components start a search of their own
+            foreach (Node n in g.Nodes)
+                if (n.Value == null && !Coloring(n, nColors))
+                    return false;
 
             foreach (Node n in g.Nodes)
             {
@@ -734,6 +737,10 @@ namespace GraphAlgorithms
                 // undirected graph each edge is used once in either direction.
                 if (c.Count >= g.Edges.Count)
                     break;
+                // an empty sub-tour means that no unused edge can be reached: the edges are not
+                // connected, so there is no Euler path
+                if (path.Count == 0)
+                    return null;
                 // find node in cycle with outgoing free edges
                 s = null;
                 e = null;
@@ -788,8 +795,8 @@ namespace GraphAlgorithms
                 foreach (Edge edge in current.OutEdges)
                     if (edge.Value == null)
                     {
-                        // Only the traversed edge object is marked; the graph's reverse edge
-                        // object is not marked here.
+                        // The reverse edge object of an undirected edge shares its Value, so it
+                        // is marked, too.
                         edge.Value = true;
                         result.Add(edge);
                         current = edge.Target;
@@ -883,6 +890,15 @@ namespace GraphAlgorithms
                         // graph not two colorable
                         throw new Exception();
                 }
+                // when a component is done, go on with the next node that has no colour yet
+                if (buff.Count == 0)
+                    foreach (Node node in g.Nodes)
+                        if (node.Value == null)
+                        {
+                            buff.Push(node);
+                            node.Value = true;
+                            break;
+                        }
                 // if all nodes have been visited with alternating values, graph must be two colorable
             }
         }
