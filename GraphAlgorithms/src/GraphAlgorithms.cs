@@ -12,10 +12,6 @@ namespace GraphAlgorithms
     /// </summary>
     public class GraphAlgorithms
     {
-        #region Schwerpunkte
-        /// <summary>
-        /// Schwerpunkt 1.1
-        /// </summary>
         /// <param name="g"></param>
         /// <returns></returns>
         public static List<Edge> PrimAlgorithm(Graph g)
@@ -75,9 +71,6 @@ namespace GraphAlgorithms
             }
             return result;
         }
-        /// <summary>
-        /// Schwerpunkt 1.2
-        /// </summary>
         /// <param name="g">graph</param>
         /// <returns>min span</returns>
         public static List<Edge> KruskalAlgorithmNaive(Graph g)
@@ -116,9 +109,6 @@ namespace GraphAlgorithms
                 }
             return result;
         }
-        /// <summary>
-        /// Schwerpunkt 1.2.1
-        /// </summary>
         /// <param name="a">left edge</param>
         /// <param name="b">right edge</param>
         /// <returns>negative, 0, positive</returns>
@@ -127,9 +117,6 @@ namespace GraphAlgorithms
             return a.Weight.CompareTo(b.Weight);
         }
 
-        /// <summary>
-        /// Schwerpunkt 1.3
-        /// </summary>
         /// <param name="g">graph</param>
         /// <returns>minimum span</returns>
         public static List<Edge> KruskalAlgorithm(Graph g)
@@ -165,9 +152,6 @@ namespace GraphAlgorithms
             }
             return result;
         }
-        /// <summary>
-        /// Schwerpunkt 1.3.1
-        /// </summary>
         class DisjointSet
         {
             private static int setId = 0;
@@ -214,9 +198,6 @@ namespace GraphAlgorithms
             }
             int id;
         }
-        /// <summary>
-        /// Schwerpunkt 1.4
-        /// </summary>
         /// <param name="g">graph</param>
         /// <returns>if sorted</returns>
         public static bool TopologicalSort(Graph g)
@@ -286,10 +267,7 @@ namespace GraphAlgorithms
             return true;
             #endregion
         }
-        /// <summary>
-        /// Schwerpunkt 1.5
         /// <param name="source"></param>
-        /// </summary>
         /// <param name="g"></param>
         /// <returns></returns>
         public static List<Node> ShortestCircle(Graph g, Node source)
@@ -325,9 +303,6 @@ namespace GraphAlgorithms
 
        
 
-        /// <summary>
-        /// Schwerpunkt 2.1
-        /// </summary>
         /// <param name="g">graph</param>
         /// <returns>is colorable</returns>
         public static bool TwoColoring(Graph g)
@@ -365,9 +340,6 @@ namespace GraphAlgorithms
             }
         }
 
-        /// <summary>
-        /// Schwerpunkt 3.1
-        /// </summary>
         /// <param name="g">graph</param>
         /// <returns>Hamilton cycle</returns>
         public static List<Node> HamiltonCycle(Graph g, out int count)
@@ -410,9 +382,6 @@ namespace GraphAlgorithms
             cycle.RemoveAt(cycle.Count - 1);
             return false;
         }
-        /// <summary>
-        /// Schwerpunkt 3.2
-        /// </summary>
         /// <param name="g">graph</param>
         /// <returns>euler cycle</returns>
         static bool CheckForEulerCycle(Graph g)
@@ -431,9 +400,6 @@ namespace GraphAlgorithms
             return true;
         }
 
-        /// <summary>
-        /// Schwerpunkt 4.1
-        /// </summary>
         /// <param name="g">graph</param>
         /// <param name="no">start node</param>
         /// <returns>best path</returns>
@@ -455,7 +421,7 @@ namespace GraphAlgorithms
         }
 
     /// <summary>
-    /// Helper function for Schwerpunkt 4.1
+    /// Helper function for TSP
     /// Get best path to everywhere else from here, eventually go to 'end'.
     /// </summary>
     /// <param name="last">from here</param>
@@ -523,12 +489,8 @@ namespace GraphAlgorithms
             length = shortest;
             return cycle;
         }
-        #endregion
 
         #region Euler
-        /// <summary>
-        /// Schwerpunkt 3.2
-        /// </summary>
         /// <param name="g">graph</param>
         /// <param name="start">start node</param>
         /// <returns>euler path</returns>
@@ -569,9 +531,6 @@ namespace GraphAlgorithms
             return oddNode;
         }
 
-        /// <summary>
-        /// Schwerpunkt 3.3
-        /// </summary>
         /// <param name="g">graph</param>
         /// <returns>colors</returns>
         public static int Coloring(Graph g)
@@ -585,9 +544,6 @@ namespace GraphAlgorithms
             return g.Nodes.Count;
         }
 
-        /// <summary>
-        /// Schwerpunkt 3.3.1
-        /// </summary>
         /// <param name="n">node</param>
         /// <param name="nColors">colors</param>
         /// <returns>colorable</returns>
@@ -626,7 +582,7 @@ namespace GraphAlgorithms
             return false;
         }
         /// <summary>
-        /// Helper function for Schwerpunkt 3.3.1
+        /// Helper function for Coloring
         /// Searches the colored nodes reachable from n for an uncolored target.
         /// </summary>
         /// <param name="n">node</param>
@@ -648,9 +604,6 @@ namespace GraphAlgorithms
                     }
             return null;
         }
-        /// <summary>
-        /// Schwerpunkt 3.3.1
-        /// </summary>
         /// <param name="g">graph</param>
         /// <param name="nColors">colors</param>
         /// <returns>success</returns>
@@ -681,9 +634,6 @@ namespace GraphAlgorithms
             }
             return true;
         }
-        /// <summary>
-        /// Schwerpunkt 3.2
-        /// </summary>
         /// <param name="g">graph</param>
         /// <param name="start">start node</param>
         /// <returns>correct path?</returns>
@@ -775,9 +725,6 @@ namespace GraphAlgorithms
             return c;
         }
 
-        /// <summary>
-        /// Schwerpunkt 3.4.1
-        /// </summary>
         /// <param name="start">start</param>
         /// <param name="end">end</param>
         /// <returns></returns>
@@ -906,9 +853,6 @@ namespace GraphAlgorithms
 
         #region DFS
 
-        /// <summary>
-        /// Schwerpunkt 1.1
-        /// </summary>
         /// <param name="g">graph</param>
         /// <param name="s">start node</param>
         public static void DepthFirstSearchIterativ(Graph g, Node s)
@@ -942,7 +886,7 @@ namespace GraphAlgorithms
         }
 
         /// <summary>
-        /// 1.2.2 - DFS - Zusammenhangskomponenten, jdoch nicht zugeordnet
+        /// DFS - Zusammenhangskomponenten, jdoch nicht zugeordnet
         /// </summary>
         /// <param name="g">graph</param>
         /// <param name="s">start node</param>
@@ -973,9 +917,6 @@ namespace GraphAlgorithms
             }
         }
 
-        /// <summary>
-        /// Schwerpunkt 1.2
-        /// </summary>
         /// <param name="g">graph</param>
         /// <param name="s">start node</param>
         public static void DepthFirstSearch(Graph g, Node s)
@@ -984,9 +925,6 @@ namespace GraphAlgorithms
             int nPost = 0;
             DepthFirstSearchInt(g, s, ref nPre, ref nPost);
         }
-        /// <summary>
-        /// Schwerpunkt 1.2.1
-        /// </summary>
         /// <param name="g">graph</param>
         /// <param name="s">start node</param>
         /// <param name="z1">visited</param>
@@ -1032,7 +970,7 @@ namespace GraphAlgorithms
         #region BF
 
         /// <summary>
-        /// 2.1 - Durchmesser
+        /// Durchmesser
         /// </summary>
         /// <param name="g">graph</param>
         /// <param name="s">source node</param>
@@ -1075,9 +1013,6 @@ namespace GraphAlgorithms
         }
 
 
-        /// <summary>
-        /// Schwerpunkt 2.2
-        /// </summary>
         /// <param name="g">graph</param>
         /// <param name="s">source node</param>
         /// <param name="t">target node</param>
@@ -1122,9 +1057,6 @@ namespace GraphAlgorithms
             // no path found
             return null;
         }
-        /// <summary>
-        /// Schwerpunkt 2.2.1
-        /// </summary>
         /// <param name="n">node</param>
         /// <returns>path</returns>
         private static List<Node> BuildPath(Node n)
@@ -1141,9 +1073,6 @@ namespace GraphAlgorithms
             }
             return path;
         }
-        /// <summary>
-        /// Schwerpunkt 2.2.1
-        /// </summary>
         /// <param name="n">node</param>
         /// <returns>path</returns>
         private static List<Node> BuildPathDijkstra(Node n)
@@ -1164,7 +1093,6 @@ namespace GraphAlgorithms
 
         #region Dijkstra
         /// <summary>
-        /// Schwerpunkt 2.3
         /// Using Node Value as "Parent"
         /// </summary>
         /// <param name="g">graph</param>
