@@ -135,19 +135,19 @@ namespace GraphAlgorithms
             {
                 // if roots are different
                 // get root of sets
-                DisjointSet aRoot = (DisjointSet)edge.Source.Value;
-                DisjointSet bRoot = (DisjointSet)edge.Target.Value;
+                DisjointSet aSet = (DisjointSet)edge.Source.Value;
+                DisjointSet bSet = (DisjointSet)edge.Target.Value;
                 // Each endpoint is reduced to its set root; two edge endpoints are in the same
                 // tree exactly when their roots are the same object.
-                DisjointSet NotSoRootA = aRoot.FindRoot;
-                DisjointSet NotSoRootB = bRoot.FindRoot;
+                DisjointSet aRoot = aSet.FindRoot;
+                DisjointSet bRoot = bSet.FindRoot;
                 // Equal roots mean the edge would close a cycle, so it is skipped.
-                if (NotSoRootA != NotSoRootB)
+                if (aRoot != bRoot)
                 {
                     // mark edge as 'added' and
                     result.Add(edge);
                     // join sets
-                    NotSoRootB.parent = NotSoRootA;
+                    bRoot.parent = aRoot;
                 }
             }
             return result;
@@ -401,22 +401,22 @@ namespace GraphAlgorithms
         }
 
         /// <param name="g">graph</param>
-        /// <param name="no">start node</param>
+        /// <param name="start">start node</param>
         /// <returns>best path</returns>
-        public static List<Node> TSP(Graph g, Node no)
+        public static List<Node> TSP(Graph g, Node start)
         {
             List<Node> cities = new List<Node>();
             foreach (Node n in g.Nodes)
             {
                 n.Value = null;
-                if (n != no)
+                if (n != start)
                     cities.Add(n);
             }
             int length;
             // GetBestPath tries every order of the remaining cities, which takes factorial time,
             // so it is usable only for small graphs. The start node is not part of the returned
             // list.
-            List<Node> path = GetBestPath(no, cities, no, out length);
+            List<Node> path = GetBestPath(start, cities, start, out length);
             return path;
         }
 
@@ -927,22 +927,22 @@ namespace GraphAlgorithms
         }
         /// <param name="g">graph</param>
         /// <param name="s">start node</param>
-        /// <param name="z1">visited</param>
-        /// <param name="z2">finished</param>
+        /// <param name="nPre">visited</param>
+        /// <param name="nPost">finished</param>
         private static void DepthFirstSearchInt(Graph g, Node s,
-            ref int z1,ref int z2)
+            ref int nPre,ref int nPost)
         {
             Node v = s;
             // Value holds {preorder number, postorder number}; the second stays -1 until the node
             // finishes. The caller must have cleared Value to null first.
-            v.Value = new int[2] { z1++, -1 };
+            v.Value = new int[2] { nPre++, -1 };
             foreach (Edge e in s.OutEdges)
                 if (e.Target.Value == null)
                     DepthFirstSearchInt(g, e.Target, 
-                        ref z1,ref z2);
+                        ref nPre,ref nPost);
             int[] intarray = (int[])s.Value;
             // Postorder numbers are given on return, so a node finishes after all its descendants.
-            intarray[1] = z2++;
+            intarray[1] = nPost++;
         }
 
         /// <summary>

@@ -540,11 +540,11 @@ namespace GraphLibrary
 
 					if(curved)
 					{
-						// looseDiff is diff turned by 90 degrees; the control point sits 0.75
+						// normal is diff turned by 90 degrees; the control point sits 0.75
 						// radius to the side of the midpoint, so A→B and B→A bend to opposite
 						// sides.
-						Vector2D looseDiff = new Vector2D(diff.Y,-diff.X);
-						Vector2D controlPoint = (p1+p2)*0.5+looseDiff*(0.75*_radius/length);
+						Vector2D normal = new Vector2D(diff.Y,-diff.X);
+						Vector2D controlPoint = (p1+p2)*0.5+normal*(0.75*_radius/length);
 
 						Vector2D driftDiff1 = controlPoint-p1;
 						Vector2D driftDiff2 = p2-controlPoint;
@@ -580,22 +580,22 @@ namespace GraphLibrary
 
 					SizeF stringSize = g.MeasureString(strWeight,weightFont,2*_radius);
 
-					RectangleF nodeRect = new RectangleF(new PointF(
+					RectangleF weightRect = new RectangleF(new PointF(
 						center.X-0.5f*stringSize.Width,
 						center.Y-0.5f*stringSize.Height),stringSize);
 
 					// Zeichne Hintergrund
 
-					g.FillRectangle(Brushes.LightYellow,nodeRect);
+					g.FillRectangle(Brushes.LightYellow,weightRect);
 
 					// Zeichne Rahmen und Text
 
-					g.DrawRectangle(p,nodeRect.Left,
-						nodeRect.Top,nodeRect.Width,
-						nodeRect.Height);
+					g.DrawRectangle(p,weightRect.Left,
+						weightRect.Top,weightRect.Width,
+						weightRect.Height);
 
 					g.DrawString(strWeight,weightFont,
-						Brushes.Black,nodeRect,weightFormat);
+						Brushes.Black,weightRect,weightFormat);
 
 					p.Dispose();
 				}
