@@ -416,8 +416,7 @@ namespace GraphAlgorithms
             // GetBestPath tries every order of the remaining cities, which takes factorial time,
             // so it is usable only for small graphs. The start node is not part of the returned
             // list.
-            List<Node> path = GetBestPath(start, cities, start, out length);
-            return path;
+            return GetBestPath(start, cities, start, out length);
         }
 
     /// <summary>
@@ -932,10 +931,9 @@ namespace GraphAlgorithms
         private static void DepthFirstSearchInt(Graph g, Node s,
             ref int nPre,ref int nPost)
         {
-            Node v = s;
             // Value holds {preorder number, postorder number}; the second stays -1 until the node
             // finishes. The caller must have cleared Value to null first.
-            v.Value = new int[2] { nPre++, -1 };
+            s.Value = new int[2] { nPre++, -1 };
             foreach (Edge e in s.OutEdges)
                 if (e.Target.Value == null)
                     DepthFirstSearchInt(g, e.Target, 

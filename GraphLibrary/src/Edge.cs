@@ -39,9 +39,9 @@ namespace GraphLibrary
             if (obj is Edge)
             {
                 Edge e = (Edge)obj;
-                if ((object)Source == (object)e.Source && (object)Target == (object)e.Target)
+                if (Source == e.Source && Target == e.Target)
                     return true;
-                if (_bDirected == false && (object)Source == (object)e.Target && (object)Target == (object)e.Source)
+                if (_bDirected == false && Source == e.Target && Target == e.Source)
                     return true;
             }
             return false;
@@ -56,7 +56,7 @@ namespace GraphLibrary
                 throw new Exception("Fehler: Vergleich zwischen Edge und anderem Typ");
             if (_parentGraph.Edges._edgeComparer == null)
                 throw new Exception("Fehler: EdgeComparison in Graph nicht gesetzt");
-            return _parentGraph.Edges._edgeComparer((Edge)this, (Edge)o);
+            return _parentGraph.Edges._edgeComparer(this, (Edge)o);
         }
 	}
 }

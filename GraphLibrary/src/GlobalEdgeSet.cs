@@ -39,7 +39,7 @@ namespace GraphLibrary
             {
                 return;
             }
-            Remove((Edge)_edges[idx]);
+            Remove(_edges[idx]);
         }
         /// <summary>
         /// Rejects a self-loop always, and a duplicate only when bCheckDouble is true; an
@@ -47,7 +47,7 @@ namespace GraphLibrary
         /// </summary>
         internal Edge AddInt(Node source, Node target, bool bCheckDouble)
         {
-            if ((object)source == (object)target)
+            if (source == target)
                 throw new Exception("Fehler: Eine Kante kann nicht von einem Knoten auf sich selbst zeigen");
             if (bCheckDouble)
             {

@@ -319,7 +319,7 @@ namespace GraphLibrary
 				Graphics g = this.CreateGraphics();
 				Metafile m = new Metafile(strPath,g.GetHdc());
 
-				Graphics metaGraphics = Graphics.FromImage((Image)m);
+				Graphics metaGraphics = Graphics.FromImage(m);
 
 				// Shifting by minus the box corner moves the top-left of the box to image pixel
 				// (0,0).
@@ -334,7 +334,7 @@ namespace GraphLibrary
 			{
 				// The bitmap is exactly the size of the box, so the minimum corner maps to (0,0).
 				Bitmap b = new Bitmap(maximumX-minimumX,maximumY-minimumY);
-				Graphics metaGraphics = Graphics.FromImage((Image)b);
+				Graphics metaGraphics = Graphics.FromImage(b);
 
 				DoPaint(metaGraphics,new Point(-minimumX,-minimumY),
 					new Rectangle(0,0,b.Width,b.Height));
@@ -448,10 +448,9 @@ namespace GraphLibrary
 				SizeF stringSize = g.MeasureString(strWeight,weightFont,5*_radius/3);
 
 				Brush weightBrush;
-				Color col = n.Color;
 				// Weighted sum of R, G and B for perceived brightness; a result above 127 counts
 				// as a light fill and gets black text, otherwise white.
-				if(col.R*0.2126+n.Color.G*0.7152+n.Color.B*0.0722 > 127)
+				if(n.Color.R*0.2126+n.Color.G*0.7152+n.Color.B*0.0722 > 127)
 					weightBrush = Brushes.Black; else weightBrush = Brushes.White;
 
 				g.DrawString(strWeight,weightFont,
@@ -551,8 +550,8 @@ namespace GraphLibrary
 
 						// Ratios that move each curve end one radius from the node centre towards
 						// the control point, so the curve starts at the circle edge.
-						double drift1 = (double)_radius/(double)driftDiff1.Length;
-						double drift2 = (double)_radius/(double)driftDiff2.Length;
+						double drift1 = (double)_radius/driftDiff1.Length;
+						double drift2 = (double)_radius/driftDiff2.Length;
 					
 						Vector2D foundation1 = p1+driftDiff1*drift1;
 						Vector2D foundation2 = p2-driftDiff2*drift2;

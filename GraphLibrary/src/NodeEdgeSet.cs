@@ -17,9 +17,9 @@ namespace GraphLibrary
             {
                 for (int i = 0; i < _edges.Count; i++)
                 {
-                    if (_bOutList && (object)_edges[i].Target == (object)t)
+                    if (_bOutList && _edges[i].Target == t)
                         return _edges[i];
-                    if (_bOutList == false && (object)_edges[i].Source == (object)t)
+                    if (_bOutList == false && _edges[i].Source == t)
                         return _edges[i];
                 }
                 return null;

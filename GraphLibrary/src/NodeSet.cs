@@ -99,7 +99,7 @@ namespace GraphLibrary
         {
             if (idx < 0 || idx >= _nodes.Count)
                 return;
-            Remove((Node)_nodes[idx]);
+            Remove(_nodes[idx]);
         }
         /// <summary>
         /// Incident edges are dropped first so no edge keeps pointing at a removed node.
@@ -110,7 +110,7 @@ namespace GraphLibrary
             //zuerst Kanten von oder auf diesen Knoten löschen
             for (int i = _theEdges._edges.Count - 1; i >= 0; i--)
             {
-                if ((object)_theEdges._edges[i].Source == (object)n)
+                if (_theEdges._edges[i].Source == n)
                 {
                     // Only the opposite node's lists are cleaned here; n itself is discarded, and
                     // an undirected twin sits in both nodes' lists just like the original.
@@ -120,7 +120,7 @@ namespace GraphLibrary
                     _theEdges._edges.RemoveAt(i);
                 }
                 else
-                    if ((object)_theEdges._edges[i].Target == (object)n)
+                    if (_theEdges._edges[i].Target == n)
                     {
                         Node m = _theEdges._edges[i].Source;
                         m.DeleteEdge(_theEdges._edges[i]);
